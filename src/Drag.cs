@@ -26,14 +26,12 @@ public class Drag : MonoBehaviour {
 
   void Start(){
 
-    // Delayed so the layout has placed the piece before its home position is recorded, and so
-    // Score.unidadeObj is already set.
+    // Delayed so the layout has placed the piece before its home position is recorded.
     Invoke("start2", 0.01f);
   }
 
   void start2(){
     origin = transform.position;
-    unidade = Score.unidadeObj;
     travado = false;
   }
   void Update() {
