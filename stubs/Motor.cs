@@ -30,6 +30,9 @@ namespace UnityEngine
     /// </summary>
     public static bool Encerrado { get; internal set; }
 
+    /// <summary>
+    /// Runs one frame of Time.deltaTime seconds.
+    /// </summary>
     public static void Quadro()
     {
       Time.time = ++quadros * Time.deltaTime;
