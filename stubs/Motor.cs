@@ -66,8 +66,8 @@ namespace UnityEngine
     /// </summary>
     public static void Espera(float segundos)
     {
-      var quadros = Math.Max(1, (int)Math.Round(segundos / Time.deltaTime));
-      for (int i = 0; i < quadros; i++)
+      var vezes = Math.Max(1, (int)Math.Round(segundos / Time.deltaTime));
+      for (int i = 0; i < vezes; i++)
         Quadro();
     }
 

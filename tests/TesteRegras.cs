@@ -61,19 +61,16 @@ public class TesteRegras
   public void FaseLimpaDevolveUmTercoAteABarraCheiaEVagaoSoComMeiaBarra()
   {
     AbreNivel(0);
-    Mede();
-    Score.porcentagemDeVida = 0.9f;
-    Em<Score>("GestorDeJogo").total = Score.obj;
-    Faz("clica GestorDeJogo Score.checaComplecao");
-    Assert.Equal(1f, Score.porcentagemDeVida, 0.001f);
-    Assert.Equal(1, Difficulty.vagoes);
-    Faz("espera 3");
-    Mede();
-    Score.porcentagemDeVida = 0.1f;
-    Em<Score>("GestorDeJogo").total = Score.obj;
-    Faz("clica GestorDeJogo Score.checaComplecao");
-    Assert.Equal(0.4333f, Score.porcentagemDeVida, 0.001f);
-    Assert.Equal(1, Difficulty.vagoes);
+    foreach (var (vida, depois) in new[] { (0.9f, 1f), (0.1f, 0.4333f) })
+    {
+      Mede();
+      Score.porcentagemDeVida = vida;
+      Em<Score>("GestorDeJogo").total = Score.obj;
+      Faz("clica GestorDeJogo Score.checaComplecao");
+      Assert.Equal(depois, Score.porcentagemDeVida, 0.001f);
+      Assert.Equal(1, Difficulty.vagoes);
+      Faz("espera 3");
+    }
   }
 
   [Fact]
