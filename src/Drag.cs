@@ -99,6 +99,8 @@ public class Drag : MonoBehaviour {
       }
       else{
         if (!IsOverBluePrint()){
+          GetComponent<Image>().enabled = true;
+          textoDoTamanho.enabled = true;
           transform.position = origin;
           gestorDeJogo.GetComponent<Score>().adicionaTrilho(-tamanho, unidade);
           colocavel = true;

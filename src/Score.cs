@@ -196,7 +196,7 @@ public class Score : MonoBehaviour
                 {
                     // Levels up to and including the current one are highlighted; later ones are
                     // dimmed grey and translucent.
-                    contadorDeFase[i].color = new Color32(255, 255, 225, 225);
+                    contadorDeFase[i].color = new Color32(255, 255, 255, 255);
                 }else
                 {
                     contadorDeFase[i].color = new Color32(150, 150, 150, 80);

@@ -50,8 +50,14 @@ public class SoundHandler : MonoBehaviour
         }
 
         GameObject[] gameMusics = GameObject.FindGameObjectsWithTag("gameMusic");
-        // Keeps only the first object tagged "gameMusic" so reloading a scene never stacks music;
-        // at least one must exist, since index 0 is read unchecked.
+        // Keeps only one object tagged "gameMusic", the persistent one once there is one, moved to
+        // index 0, so reloading a scene never stacks music; at least one must exist, since index 0
+        // is read unchecked.
+        if (audioSourceMusica != null)
+        {
+            gameMusics[System.Array.IndexOf(gameMusics, audioSourceMusica.gameObject)] = gameMusics[0];
+            gameMusics[0] = audioSourceMusica.gameObject;
+        }
         for (int i = 1; i < gameMusics.Length; i++)
         {
             Destroy(gameMusics[i]);

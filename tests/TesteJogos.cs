@@ -36,7 +36,7 @@ public class TesteJogos
     Assert.Equal(pecas, NewStuffHandler.tamsTrilhos);
     Assert.Equal($"OBJETIVO: {Score.obj} {Score.unidadeObj}m", Em<TMP_Text>("Objetivo").text);
     Assert.Equal("FASE 1 DE 5", Em<TMP_Text>("Fase").text);
-    Assert.Equal(new[] { 225, 80, 80, 80, 80 }, Enumerable.Range(1, 5).Select(i => (int)Math.Round(Em<Image>("MarcaFase" + i).color.a * 255)));
+    Assert.Equal(new[] { 255, 80, 80, 80, 80 }, Enumerable.Range(1, 5).Select(i => (int)Math.Round(Em<Image>("MarcaFase" + i).color.a * 255)));
     var rostos = Enumerable.Range(1, 3).Select(i => Em<Image>("Rosto" + i).sprite.name).ToArray();
     Assert.Equal(3, rostos.Distinct().Count(n => n.StartsWith("rostoCima")));
   }
