@@ -118,16 +118,16 @@ public class NewStuffHandler : MonoBehaviour
 
       //Embaralha
       tamsButtons = embaralha(tamsButtons, tamsButtons.Length);
-      for (int i1 = 0; i1 < texto.Length; i1++){
-        texto[i1].text = tamsButtons[i1].ToString();
+      for (int i = 0; i < texto.Length; i++){
+        texto[i].text = tamsButtons[i].ToString();
 
         if(Score.unidadeObj == 'k'){
-          texto[i1].text += " km";
+          texto[i].text += " km";
         }
         else if(Score.unidadeObj == 'c'){
-          texto[i1].text += " cm";
+          texto[i].text += " cm";
         }
-        else texto[i1].text += " m";
+        else texto[i].text += " m";
       }
     }
 

@@ -188,14 +188,14 @@ public class SoundHandler : MonoBehaviour
     /// <summary>
     /// Maps remaining lives to a music tempo step: 0 above 4, 1 at 3 or 4, 2 at 2 or fewer.
     /// </summary>
-    public void updateTime(int A)
+    public void updateTime(int vidas)
     {
         float time = 0;
-        if (A <= 4)
+        if (vidas <= 4)
         {
           time = 1;
         }
-        if (A <= 2)
+        if (vidas <= 2)
         {
           time = 2;
         }
