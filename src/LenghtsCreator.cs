@@ -44,7 +44,7 @@ public class LenghtsCreator : MonoBehaviour {
         lines = texts[2].text.Split(new string[] { "\n" }, StringSplitOptions.None);
 
     // Each line is the target followed by the piece lengths, separated by single spaces.
-    string[] options = lines[UnityEngine.Random.Range(0, lines.Length)].Split(char.Parse(" "));
+    string[] options = lines[UnityEngine.Random.Range(0, lines.Length)].Split(' ');
 
     //Escolhe o objetivo
     int objetivo = int.Parse(options[0]);

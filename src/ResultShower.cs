@@ -17,7 +17,6 @@ public class ResultShower : MonoBehaviour
     /// at least as many entries as displayersDeVida.
     /// </summary>
     private void mostraImgs(){
-        var saude = Score.porcentagemDeVida;
         var disps = Score.disps;
         for (int i = 0; i < displayersDeVida.Length; i++){
             // 0 shows the up image, 1 the mid image, any other value the down image.

@@ -204,6 +204,6 @@ public class SoundHandler : MonoBehaviour
     } 
     void restartMusic()
     {
-        (GameObject.FindGameObjectsWithTag("gameMusic")[0]).GetComponent<AudioSource>().Play();
+        GameObject.FindGameObjectsWithTag("gameMusic")[0].GetComponent<AudioSource>().Play();
     }
 }
