@@ -1,5 +1,5 @@
-// Stand-in of the Unity engine: the frame loop that the engine runs, the stand-in's own, for the
-// start (exemplo/) and the tests.
+// Stand-in of the Unity engine: the frame loop that the engine runs, the stand-in's own, for
+// exemplo/ and the tests.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Plays the game from a fresh launch through the start's scenes and commands.
+/// Plays the game from a fresh launch through the scenes and commands of exemplo/.
 /// </summary>
 static class Partida
 {

@@ -9,7 +9,7 @@ using Xunit;
 using static Partida;
 
 /// <summary>
-/// One test a job of the game, played from MainMenu.
+/// One test for each part of play, played from MainMenu.
 /// </summary>
 public class TesteJogos
 {

@@ -7,7 +7,7 @@ using Xunit;
 using static Partida;
 
 /// <summary>
-/// The rules that the jobs rest on: units, lives, refunds, options, tempo and the completion quad.
+/// The rules that play rests on: units, lives, refunds, options, tempo and the completion quad.
 /// </summary>
 public class TesteRegras
 {
