@@ -10,8 +10,9 @@ using UnityEngine.UI;
 using TMPro;
 
 /// <summary>
-/// The example program: does the engine's part on the stand-in. Loads MainMenu, then runs one command a line
-/// from standard input, until the input ends or the game quits, and prints the screen after each.
+/// The example program: does the engine's part on the stand-in. Loads MainMenu, then runs one
+/// command a line from standard input, until the input ends or the game quits, and prints the
+/// screen after each.
 /// </summary>
 public static class Programa
 {
